@@ -1,0 +1,7 @@
+namespace Features.Animation
+{
+    public class FadeOutCanvasAnimation : FadeCanvasAnimation, EndAnimation
+    {
+        public void PlayEnd() => Play(1, 0);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Features.Animation
+{
+
+    public interface IAnimation
+    {
+        /// <summary>
+        /// Contract for a component that plays a single animation.
+        /// </summary>
+        void Play();
+    }
+}
