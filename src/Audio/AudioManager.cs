@@ -1,4 +1,4 @@
-using Features.Extensions;
+using Features.Loading;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;

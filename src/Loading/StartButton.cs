@@ -17,7 +17,7 @@ namespace Features.Loading
                 return;
             }
             // A missing or zero "Index" preference sends the player to the tutorial.
-            LoadingController.Instance.LoadScene(PlayerPrefs.GetInt("Index") == 0 ? SceneInfo.Tutorial : SceneInfo.Gameplay);
+            LoadingController.Instance.LoadScene(PlayerPrefs.GetInt("Index") == 0 ? SceneInfo.StartCutscene : SceneInfo.Main);
             isAlreadyClicked = true;
         }
     }

@@ -16,7 +16,7 @@ namespace Features.Map
         [SerializeField]
         private Features.Player.PlayerModel model;
 
-        private Extensions.AssetLoader<GameObject> assetLoader = new Extensions.AssetLoader<GameObject>();
+        private Loading.AssetLoader<GameObject> assetLoader = new Loading.AssetLoader<GameObject>();
         private System.Collections.Generic.Dictionary<string, GameObject> prefabs =
             new System.Collections.Generic.Dictionary<string, GameObject>();
 

@@ -39,7 +39,7 @@ namespace Features.Player
 
         private void Update()
         {
-            mousePosition = Input.mousePosition;
+            mousePosition = UnityEngine.Input.mousePosition;
 
             // The camera's y position is passed as the depth for the screen-to-world conversion.
             worldPosition = _camera.ScreenToWorldPoint(new Vector3(mousePosition.x, mousePosition.y, _camera.transform.position.y));

@@ -1,4 +1,5 @@
 using System.Collections;
+using Features.Obstacle;
 using UnityEngine;
 
 namespace Features.Player
