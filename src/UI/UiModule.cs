@@ -46,9 +46,12 @@ namespace Features.UI
                 // see two focused windows. A null value leaves none focused.
                 if (current != value)
                 {
-                    current?.Focus(false);
+                    var previous = current;
 
                     current = value;
+
+                    // A listener of the defocus may pick another window, which then stays current.
+                    previous?.Focus(false);
 
                     current?.Focus(true);
                 }

@@ -29,6 +29,27 @@ namespace Features.Tests
 
         protected static Window Focused => All<Window>().SingleOrDefault(w => w.IsFocused);
 
+        /// <summary>Puts a window prefab of the test's own in the catalog in place of the plain one.</summary>
+        protected static void AddWindow(WindowInfo info, System.Action<GameObject> build) =>
+            Host.AddAsset(info.ToString(), Host.Prefab(info.ToString(), go =>
+            {
+                Host.Set(go.AddComponent<Window>(), "windowInfo", info);
+                build(go);
+            }));
+
+        /// <summary>A child holding T, its serialized fields set as the inspector would.</summary>
+        protected static T Part<T>(GameObject parent, string name, params (string field, object value)[] fields) where T : Component
+        {
+            var part = Make(name, parent).AddComponent<T>();
+            foreach (var (field, value) in fields)
+            {
+                Host.Set(part, field, value);
+            }
+            return part;
+        }
+
+        protected static GameObject Find(string name) => Host.Objects.Single(o => o.name == name);
+
         protected static GameObject Make(string name, GameObject parent = null, bool active = true)
         {
             var go = new GameObject(name);
