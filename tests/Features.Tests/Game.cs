@@ -48,6 +48,10 @@ namespace Features.Tests
             return part;
         }
 
+        /// <summary>Reads a private field, as the inspector shows it.</summary>
+        protected static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+
         protected static GameObject Find(string name) => Host.Objects.Single(o => o.name == name);
 
         protected static GameObject Make(string name, GameObject parent = null, bool active = true)
