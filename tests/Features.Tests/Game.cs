@@ -40,11 +40,12 @@ namespace Features.Tests
         /// <summary>A child holding T, its serialized fields set as the inspector would.</summary>
         protected static T Part<T>(GameObject parent, string name, params (string field, object value)[] fields) where T : Component
         {
-            var part = Make(name, parent).AddComponent<T>();
+            var part = Make(name, parent, false).AddComponent<T>();
             foreach (var (field, value) in fields)
             {
                 Host.Set(part, field, value);
             }
+            part.gameObject.SetActive(true);
             return part;
         }
 
