@@ -190,5 +190,67 @@ namespace Features.Tests
             hider.gameObject.SetActive(true);
             Assert.False(target.activeSelf);
         }
+
+        // Two background tiles under a scroller, each a BgChanger with a placeholder part 10 high.
+        private GameObject Backgrounds()
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                Host.AddAsset("part" + i, Host.Prefab("part" + i, part => part.AddComponent<SpriteRenderer>().sprite = new Sprite(new Vector2(20, 10))));
+            }
+            var scroller = Make("Scroller", active: false);
+            var tiles = new Transform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                var tile = Make("Tile" + i, scroller);
+                tile.transform.position = new Vector3(0, i * 10, 0);
+                tile.AddComponent<BoxCollider2D>().size = new Vector2(20, 10);
+                var placeholder = Make("Placeholder", tile);
+                placeholder.AddComponent<SpriteRenderer>().sprite = new Sprite(new Vector2(20, 10));
+                Host.Set(tile.AddComponent<BgChanger>(), "last", placeholder);
+                Host.Set(tile.GetComponent<BgChanger>(), "model", model);
+                tiles[i] = tile.transform;
+            }
+            Host.Set(scroller.AddComponent<VerticalScroller>(), "backgrounds", tiles);
+            scroller.SetActive(true);
+            Host.Run(0.1f);
+            return scroller;
+        }
+
+        [Fact]
+        public void BackgroundTilesSwapToTheNextPartEachTimeThePlayerLeavesUntilTheLast()
+        {
+            Play();
+            Backgrounds();
+            Assert.Equal(new[] { "part0(Clone)", "part1(Clone)" }, new[] { 0, 1 }.Select(i => Find("Tile" + i).transform.GetComponentInChildren<SpriteRenderer>().name));
+            Assert.Equal(2, model.Index);
+
+            var tile = Find("Tile0").transform;
+            for (int i = 2; i < 9; i++)
+            {
+                player.transform.position = new Vector3(0, 20, 0);
+                Host.Run(0.1f);
+                Assert.Equal(i < 8 ? "part" + i + "(Clone)" : null, tile.GetComponentInChildren<SpriteRenderer>()?.name);
+                player.transform.position = default;
+                Host.Run(0.1f);
+            }
+            Assert.Equal(8, model.Index);
+        }
+
+        [Fact]
+        public void ScrollerFollowsTheCameraByItsParallaxAndLiftsPassedTiles()
+        {
+            Play();
+            var scroller = Backgrounds();
+            var camera = Camera.main.transform;
+            camera.position = new Vector3(0, 4, 0);
+            Host.Frame();
+            Assert.Equal(2, scroller.transform.position.y, 3);
+
+            camera.position = new Vector3(0, 30, 0);
+            Host.Frame();
+            Assert.Equal(15 + 2 * 9.95f, Find("Tile0").transform.position.y, 3);
+            Assert.Equal(25, Find("Tile1").transform.position.y, 3);
+        }
     }
 }
