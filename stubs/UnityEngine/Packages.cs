@@ -118,7 +118,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c.Equals(call));
-        public void Invoke() => calls.ToArray().ForEach(c => c());
+        public void Invoke() => Array.ForEach(calls.ToArray(), c => c());
     }
 
     public class UnityEvent<T0>
@@ -127,47 +127,38 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => calls.RemoveAll(c => c.Equals(call));
-        public void Invoke(T0 arg0) => calls.ToArray().ForEach(c => c(arg0));
-    }
-
-    internal static class Calls
-    {
-        internal static void ForEach<T>(this T[] calls, Action<T> invoke) => Array.ForEach(calls, invoke);
+        public void Invoke(T0 arg0) => Array.ForEach(calls.ToArray(), c => c(arg0));
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
+    public interface ISelectHandler
     {
         void OnSelect(BaseEventData eventData);
     }
 
-    public interface IDeselectHandler : IEventSystemHandler
+    public interface IDeselectHandler
     {
         void OnDeselect(BaseEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
