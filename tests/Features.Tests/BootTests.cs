@@ -64,6 +64,10 @@ namespace Features.Tests
             world.Remove<SlowModule>();
             Assert.False(world.HasModule<SlowModule>(out _));
             Assert.NotNull(world.GetModule<UI.UiModule>());
+            world.Dispose();
+            Host.LoadScene(1);
+            Host.Run(0.5f);
+            Assert.Empty(OpenWindows());
         }
     }
 }
