@@ -38,7 +38,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single, Additive
+        Single
     }
 
     public struct Scene
