@@ -46,12 +46,14 @@ namespace Features.UI
                 // see two focused windows. A null value leaves none focused.
                 if (current != value)
                 {
-                    var previous = current;
+                    // A listener of the defocus may focus another window, which then gives up the
+                    // focus in turn.
+                    while (current != null && current.IsFocused)
+                    {
+                        current.Focus(false);
+                    }
 
                     current = value;
-
-                    // A listener of the defocus may pick another window, which then stays current.
-                    previous?.Focus(false);
 
                     current?.Focus(true);
                 }
@@ -184,11 +186,17 @@ namespace Features.UI
             // This throws if the load returned null, because no entry was added.
             CurrentWindow = sortedWindows[windowInfo];
 
-            // Window.Open appends itself to the history again. Removing it first keeps a single
-            // entry at the top.
+            // Window.Open appends itself to the history again, but returns early for an open
+            // window. Removing it first, and adding back an open one, keeps a single entry at the
+            // top.
             if (windowHistory.Contains(CurrentWindow))
             {
                 windowHistory.Remove(CurrentWindow);
+
+                if (CurrentWindow.Opened)
+                {
+                    windowHistory.Add(CurrentWindow);
+                }
             }
 
             CurrentWindow.Open();

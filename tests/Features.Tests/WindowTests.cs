@@ -15,9 +15,14 @@ namespace Features.Tests
         [Fact]
         public void OpenAndCloseButtonsStackWindowsAndHandBackTheFocus()
         {
-            AddWindow(WindowInfo.Settings, w => Part<OpenButton>(w, "ToCredits", ("windowInfo", WindowInfo.Credits)));
+            AddWindow(WindowInfo.Settings, w =>
+            {
+                Part<OpenButton>(w, "ToCredits", ("windowInfo", WindowInfo.Credits));
+                Part<CloseButton>(w, "CloseSettings");
+            });
             AddWindow(WindowInfo.Credits, w => Part<CloseButton>(w, "CloseCredits"));
-            Ui.Open(WindowInfo.Settings, false);
+            Part<OpenButton>(Find("Menu(Clone)"), "ToSettings", ("windowInfo", WindowInfo.Settings));
+            Host.Click(Find("ToSettings"));
             Host.Run(0.1f);
 
             Host.Click(Find("ToCredits"));
@@ -33,7 +38,21 @@ namespace Features.Tests
             Host.Run(0.5f);
             Assert.False(credits.activeSelf);
             Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Settings }, OpenWindows());
+
+            // A window already open lower in the history moves to the top.
+            Host.Click(Find("ToCredits"));
+            Host.Run(0.1f);
+            Host.Click(Find("ToSettings"));
+            Host.Run(0.1f);
+            Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Credits, WindowInfo.Settings }, History());
+            Assert.Equal(WindowInfo.Settings, Focused.WindowInfo);
+            Host.Click(Find("CloseSettings"));
+            Host.Run(1);
+            Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Credits }, History());
+            Assert.Equal(WindowInfo.Credits, Focused.WindowInfo);
         }
+
+        private static List<WindowInfo> History() => Field<List<Features.Window.Window>>(Ui, "windowHistory").ConvertAll(w => w.WindowInfo);
 
         [Fact]
         public void OpenButtonWithClosePreviousOpensTheNextWindowAfterThisOneClosed()
@@ -83,12 +102,21 @@ namespace Features.Tests
         public void CloseOnDefocusClosesItsWindowWhenAnotherTakesTheFocus()
         {
             AddWindow(WindowInfo.Settings, w => w.AddComponent<CloseOnDefocus>());
+            AddWindow(WindowInfo.Credits, w => w.AddComponent<CloseOnDefocus>());
+            Ui.Open(WindowInfo.Pause, false);
+            Host.Run(0.1f);
             Ui.Open(WindowInfo.Settings, false);
             Host.Run(0.1f);
             Ui.Open(WindowInfo.Credits, false);
             Host.Run(1);
-            Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Credits }, OpenWindows());
+            Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Pause, WindowInfo.Credits }, OpenWindows());
             Assert.Equal(WindowInfo.Credits, Focused.WindowInfo);
+
+            // Settings was loaded before, so it opens without a load.
+            Ui.Open(WindowInfo.Settings, false);
+            Host.Run(1);
+            Assert.Equal(new[] { WindowInfo.Menu, WindowInfo.Pause, WindowInfo.Settings }, History());
+            Assert.Equal(WindowInfo.Settings, Focused.WindowInfo);
         }
 
         [Fact]
