@@ -121,7 +121,7 @@ namespace Features.Audio
         {
             // Requesting the track already playing does nothing, so the music does not restart on
             // scene reload.
-            if (currentMusic == filename) return;
+            if (currentMusic == filename && bgmSource.isPlaying) return;
 
             bgmSource.clip = await GetAudio(filename);
             bgmSource.Play();
@@ -141,11 +141,11 @@ namespace Features.Audio
 
         private async Task<AudioClip> GetAudio(string filename)
         {
-            // Clips are cached by name, so each file is loaded at most once; two overlapping first
-            // requests for one name both await the loader before Add.
+            // Clips are cached by name, so each file is loaded once; two overlapping first requests
+            // for one name both await the loader, and the first clip to arrive is kept.
             if (!sounds.ContainsKey(filename))
             {
-                sounds.Add(filename, await loader.LoadAsset(filename));
+                sounds.TryAdd(filename, await loader.LoadAsset(filename));
             }
 
             return sounds[filename];

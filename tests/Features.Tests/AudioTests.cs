@@ -60,6 +60,9 @@ namespace Features.Tests
             LoadingController.Instance.LoadScene(SceneInfo.StartCutscene);
             Host.Run(6);
             Assert.False(music.isPlaying);
+            LoadingController.Instance.LoadScene(SceneInfo.Main);
+            Host.Run(6);
+            Assert.True(music.isPlaying);
         }
 
         [Fact]
@@ -78,6 +81,7 @@ namespace Features.Tests
             Host.Set(death, "sound", Sounds.Death);
             sounds.SetActive(true);
             var click = Part<ClickSound>(Find("Menu(Clone)"), "Click");
+            var hitClicks = new[] { Part<ClickSound>(sounds, "HitA", ("sound", Sounds.Hit)), Part<ClickSound>(sounds, "HitB", ("sound", Sounds.Hit)) };
 
             Host.Click(click.gameObject);
             Host.Run(0.1f);
@@ -87,11 +91,17 @@ namespace Features.Tests
             Host.Run(0.1f);
             Assert.Same(firstClick, effects.playedOneShots[1]);
 
+            // Two first requests for one clip overlap.
+            Host.Click(hitClicks[0].gameObject);
+            Host.Click(hitClicks[1].gameObject);
+            Host.Run(0.1f);
+            Assert.Same(effects.playedOneShots[2], effects.playedOneShots[3]);
+
             model.Hit();
             Host.Run(0.1f);
             model.Hit();
             Host.Run(0.1f);
-            Assert.Equal(new[] { "Click", "Click", "Hit", "Death" }, effects.playedOneShots.Select(c => c.name));
+            Assert.Equal(new[] { "Click", "Click", "Hit", "Hit", "Hit", "Death" }, effects.playedOneShots.Select(c => c.name));
         }
     }
 }
