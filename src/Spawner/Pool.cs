@@ -34,9 +34,10 @@ namespace Features.Spawner
             // Items passed in are adopted and their active state set to isActive.
             if (items != null)
             {
+                // The state is set before Init, so a hidden item is not handed back a second time.
+                items.ForEach(item => item.gameObject.SetActive(isActive));
                 this.items.AddRange(items);
                 this.items.ForEach(item => item.Init(this));
-                this.items.ForEach(item => item.gameObject.SetActive(isActive));
             }
 
             // Prewarmed instances are created under parent and registered as free.
@@ -44,12 +45,12 @@ namespace Features.Spawner
             {
                 SpawnAtPoint();
 
+                lastSpawnedObject.gameObject.SetActive(isActive);
+
                 lastSpawnedObject.transform.SetParent(parent);
                 this.items.Add(lastSpawnedObject);
 
                 lastSpawnedObject.Init(this);
-
-                lastSpawnedObject.gameObject.SetActive(isActive);
             }
         }
 

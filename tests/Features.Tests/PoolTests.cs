@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Features.Spawner;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,13 @@ namespace Features.Tests
             Assert.Same(given, adopted.Spawn());
             given.gameObject.SetActive(false);
             Assert.Same(given, adopted.Spawn());
+
+            var kept = new List<ItemPool> { Make("KeptA").AddComponent<ItemPool>(), Make("KeptB").AddComponent<ItemPool>() };
+            var hidden = new Pool(Host.Prefab("Hidden"), null, 2, kept, false);
+            Assert.False(kept[0].gameObject.activeSelf);
+            var handed = new[] { hidden.Spawn(), hidden.Spawn(), hidden.Spawn(), hidden.Spawn() };
+            Assert.Equal(4, handed.Distinct().Count());
+            Assert.Equal(new[] { kept[1], kept[0] }, handed.Skip(2));
         }
     }
 }
