@@ -141,8 +141,8 @@ namespace Features.Audio
 
         private async Task<AudioClip> GetAudio(string filename)
         {
-            // Clips are cached by name, so each file is loaded once; two overlapping first requests
-            // for one name both await the loader, and the first clip to arrive is kept.
+            // Clips are cached by name; two overlapping first requests for one name both await the
+            // loader, and the first clip to arrive is kept.
             if (!sounds.ContainsKey(filename))
             {
                 sounds.TryAdd(filename, await loader.LoadAsset(filename));
