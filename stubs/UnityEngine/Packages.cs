@@ -79,7 +79,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         }
 
         public Task<TObject> Task => task;
-        public TObject Result => task.IsCompleted ? task.Result : default;
+        // A released handle has no result.
+        public TObject Result => !IsValid() ? throw new InvalidOperationException("The handle is not valid.") : task.IsCompleted ? task.Result : default;
 
         public bool IsValid() => valid != null && valid[0];
 
