@@ -52,8 +52,8 @@ namespace Features.Loading
             return null;
         }
         /// <summary>
-        /// Releases handles but leaves them in the list, so a later Release on the same asset finds
-        /// an invalid handle and does nothing.
+        /// Releases handles and empties the list, so a later Release on the same asset finds no
+        /// handle and does nothing.
         /// </summary>
         public virtual void ReleaseAll()
         {
@@ -64,6 +64,7 @@ namespace Features.Loading
                     Addressables.Release(handle);
                 }
             }        
+            handles.Clear();
         }
     }
 }

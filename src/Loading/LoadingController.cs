@@ -45,6 +45,8 @@ namespace Features.Loading
         protected WaitForSecondsRealtime startDelayRealtime;
         protected WaitForSecondsRealtime endDelayRealtime;
 
+        protected AsyncOperation asyncOperation;
+
         protected void Awake()
         {
             // The first instance survives scene changes; any later copy destroys itself.
@@ -78,7 +80,13 @@ namespace Features.Loading
             yield return startDelayRealtime;
 
             Resources.UnloadUnusedAssets();
-            var asyncOperation = SceneManager.LoadSceneAsync(sceneInfo.ToString());
+            // A load that a newer one stopped still holds its activation, and would keep this one
+            // waiting behind it.
+            if (asyncOperation != null)
+            {
+                asyncOperation.allowSceneActivation = true;
+            }
+            asyncOperation = SceneManager.LoadSceneAsync(sceneInfo.ToString());
             // Holding activation keeps progress stuck at 0.9 until the timeout allows the switch.
             asyncOperation.allowSceneActivation = false;
             float loadStartTime = Time.unscaledTime;

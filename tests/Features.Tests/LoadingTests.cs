@@ -47,11 +47,28 @@ namespace Features.Tests
 
             Part<LoadButtonView>(Find("GameOverlay(Clone)"), "Load", ("nextScene", SceneInfo.Menu));
             Host.Click(Find("Load"));
-            Host.Run(1);
+            Host.Run(1.5f);
             Host.Click(Find("Load"));
+
+            // A newer load takes over from one that already holds its scene's activation.
+            Part<LoadButtonView>(Find("GameOverlay(Clone)"), "Cutscene", ("nextScene", SceneInfo.StartCutscene));
+            Host.Click(Find("Cutscene"));
             Host.Run(6);
-            Assert.Equal("Menu", Host.ActiveScene.name);
-            Assert.Equal(2, starts);
+            Assert.Equal("StartCutscene", Host.ActiveScene.name);
+            Assert.Equal(new[] { WindowInfo.StartCutscene }, OpenWindows());
+            Assert.Equal(1, Time.timeScale);
+            Assert.Equal(3, starts);
+        }
+
+        [Fact]
+        public void AssetLoaderReleaseAfterReleaseAllDoesNothing()
+        {
+            var loader = new AssetLoader<AudioClip>();
+            var clip = loader.LoadAsset("Menu");
+            Host.Run(0.1f);
+
+            loader.ReleaseAll();
+            loader.Release(clip.Result);
         }
     }
 }
