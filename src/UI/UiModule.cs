@@ -173,7 +173,8 @@ namespace Features.UI
                 // The Addressables key is the enum name of windowInfo.
                 var prefab = await assetLoader.LoadAsset(windowInfo.ToString());
 
-                if (prefab != null)
+                // A second Open of the same window during the load finds it already made.
+                if (prefab != null && !sortedWindows.ContainsKey(windowInfo))
                 {
                     var window = UnityEngine.Object.Instantiate(prefab).GetComponent<Window>();
 

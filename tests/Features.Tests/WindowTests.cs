@@ -22,6 +22,8 @@ namespace Features.Tests
             });
             AddWindow(WindowInfo.Credits, w => Part<CloseButton>(w, "CloseCredits"));
             Part<OpenButton>(Find("Menu(Clone)"), "ToSettings", ("windowInfo", WindowInfo.Settings));
+            // A second click while Settings loads makes no second Settings.
+            Host.Click(Find("ToSettings"));
             Host.Click(Find("ToSettings"));
             Host.Run(0.1f);
 
