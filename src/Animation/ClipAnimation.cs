@@ -1,9 +1,12 @@
 using System.Collections;
+using UnityEngine;
 
 namespace Features.Animation
 {
     public sealed class ClipAnimation : FadeCanvasAnimation, StartAnimation
     {
+        private Coroutine clip;
+
         private IEnumerator Clip()
         {
             // Pulses in and out until the component is disabled; each half lasts the fade's
@@ -17,7 +20,13 @@ namespace Features.Animation
 
         public void Play()
         {
-            StartCoroutine(Clip());
+            // A pulse still running from an earlier open is stopped, so one loop drives the alpha.
+            if (clip is not null)
+            {
+                StopCoroutine(clip);
+            }
+
+            clip = StartCoroutine(Clip());
         }
     }
 }

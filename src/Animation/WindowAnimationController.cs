@@ -44,8 +44,12 @@ namespace Features.Animation
         public virtual void EndAnimation(Action callback = null)
         {
             endAnimations.ForEach(anim => anim.PlayEnd());
-            // A second call before the delay ends overwrites the handle, and the earlier close
-            // still runs.
+            // A second call before the delay ends replaces the earlier close, so a reopen cancels
+            // the only one left.
+            if (coroutine != null)
+            {
+                StopCoroutine(coroutine);
+            }
             coroutine = StartCoroutine(Delay(callback));
         }
 

@@ -41,8 +41,9 @@ namespace Features.Modules
 
         public void RemoveAll()
         {
-            // The modules are disposed but stay in the list.
+            // The modules are disposed, then the list is emptied.
             modules.ForEach(module => module.Dispose());
+            modules.Clear();
         }
 
         public T GetModule<T>() where T : AbstractModule

@@ -19,7 +19,6 @@ namespace Features.UI
 
         private void Awake()
         {
-            delay = new WaitForSecondsRealtime(startDelay);
             button = GetComponent<Button>();
         }
 
@@ -28,6 +27,8 @@ namespace Features.UI
             // Button.enabled gates interaction. Click-on-key components check the same flag.
             button.enabled = false;
 
+            // A wait cut short by a disable keeps its old deadline, so each enable makes a new one.
+            delay = new WaitForSecondsRealtime(startDelay);
             StartCoroutine(DelayedEnable());
         }
 
