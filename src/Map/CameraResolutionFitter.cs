@@ -32,7 +32,7 @@ namespace Features.Map
 
             // Orthographic size is half the visible height. A width of 10 on 1920x1080 gives ratio
             // 1.778 and size 10 / 1.778 / 2 = 2.8125.
-            float targetOrthographicSize = ((float)spriteWidth / screenRatio) / 2f;
+            float targetOrthographicSize = (spriteWidth / screenRatio) / 2f;
 
             mainCamera.orthographicSize = targetOrthographicSize;
         }

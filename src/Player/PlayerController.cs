@@ -30,8 +30,8 @@ namespace Features.Player
 
             // The horizontal limits are the viewport's left and right world edges, inset by half
             // the sprite width so the sprite stays on screen.
-            var screenMin = (Vector2)_camera.ViewportToWorldPoint(new Vector3(0, 0, 0));
-            var screenMax = (Vector2)_camera.ViewportToWorldPoint(new Vector3(1, 0, 0));
+            var screenMin = _camera.ViewportToWorldPoint(new Vector3(0, 0, 0));
+            var screenMax = _camera.ViewportToWorldPoint(new Vector3(1, 0, 0));
 
             minX = screenMin.x + spriteSize;
             maxX = screenMax.x - spriteSize;
