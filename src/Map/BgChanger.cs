@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Features.Loading;
+using Features.Player;
 using UnityEngine;
 
 namespace Features.Map
@@ -14,11 +17,10 @@ namespace Features.Map
         [SerializeField]
         private GameObject last;
         [SerializeField]
-        private Features.Player.PlayerModel model;
+        private PlayerModel model;
 
-        private Loading.AssetLoader<GameObject> assetLoader = new Loading.AssetLoader<GameObject>();
-        private System.Collections.Generic.Dictionary<string, GameObject> prefabs =
-            new System.Collections.Generic.Dictionary<string, GameObject>();
+        private AssetLoader<GameObject> assetLoader = new AssetLoader<GameObject>();
+        private Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
         /// <summary>
         /// Parts are requested only while model.Index is below 8, so after that the tile ends up
@@ -26,14 +28,14 @@ namespace Features.Map
         /// </summary>
         private int maxIndex = 8;
 
-        public async void Init()
+        public void Init()
         {
             NextPart();
         }
 
         private void OnTriggerExit2D(Collider2D other)
         {
-            if (other.GetComponent<Player.PlayerController>())
+            if (other.GetComponent<PlayerController>())
             {
                 NextPart();
             }

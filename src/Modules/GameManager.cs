@@ -1,3 +1,4 @@
+using Features.UI;
 using UnityEngine;
 
 namespace Features.Modules
@@ -18,7 +19,7 @@ namespace Features.Modules
                 Instance = this;
                 World = new World(this);
 
-                World.Add<Features.UI.UiModule>();
+                World.Add<UiModule>();
 
                 DontDestroyOnLoad(gameObject);
             }

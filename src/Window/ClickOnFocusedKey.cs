@@ -1,5 +1,6 @@
 using Features.Input;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
 namespace Features.Window
@@ -20,7 +21,7 @@ namespace Features.Window
             button = GetComponent<Button>();
         }
 
-        protected override void Act(UnityEngine.InputSystem.InputAction.CallbackContext context)
+        protected override void Act(InputAction.CallbackContext context)
         {
             // When LockButton or other code disables the button, the key does nothing either.
             if (button.enabled)
