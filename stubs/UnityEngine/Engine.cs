@@ -85,14 +85,14 @@ namespace UnityEngine
     {
         public Bounds bounds { get; }
 
-        public Sprite(Vector2 size) => bounds = new Bounds(default, new Vector3(size.x, size.y, 0));
+        public Sprite(Vector2 size) => bounds = new Bounds(new Vector3(size.x, size.y, 0));
     }
 
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
 
-        public Bounds bounds => new Bounds(transform.position, sprite.bounds.size);
+        public Bounds bounds => sprite.bounds;
     }
 
     public class LineRenderer : Component

@@ -140,14 +140,9 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center { get; }
         public Vector3 size { get; }
 
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
+        public Bounds(Vector3 size) => this.size = size;
     }
 
     public static class Mathf
